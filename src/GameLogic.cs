@@ -3,7 +3,7 @@ using System.Collections;
 using NativeToolboxLib;
 
 [System.Serializable]// Level logical management
-public class GameLogic : MonoBehaviour
+public class GameLogic : UIController
 {
     public GameObject RootGameObject;
 
@@ -167,10 +167,7 @@ public class GameLogic : MonoBehaviour
     public void NextPageListSong()
     {
         _root.Menu.Page++;
-        // The Next button hides one page before TotalPage - 1. For example, with TotalPage = 4 it
-        // hides when Page reaches 2, so page 3 can only be reached if TotalPage counts one extra
-        // page.
-        if (_root.Menu.Page == _root.Menu.TotalPage - 2)
+        if (_root.Menu.Page == _root.Menu.TotalPage - 1)
         {
             _root.Menu.NextVisible = false;
         }
@@ -288,7 +285,7 @@ public class GameLogic : MonoBehaviour
     public void SelectSongOnClickBack()
     {
         _root.SelectSong.IsLocalSelect = false;
-        _root.SelectSong.FocusSong(_lastId);
+        _root.SelectSong.FocusSong(_lastId + 1);
         _root.SelectSong.LocalSongVisible = false;
         _root.Menu.RockVisible = false;
         _root.SelectSong.Visible = true;
@@ -371,6 +368,7 @@ public class GameLogic : MonoBehaviour
                 if (_root.Menu.SongTable.GetItem(i).Id == _lastId)
                 {
                     var song = _root.Menu.SongTable.GetItem(i);
+                    _playingSong = song;
                     // PreLoadClip is indexed in the same order as SongTable, so the two arrays
                     // must be kept the same length and in the same order.
                     _currentClip = PreLoadClip[i];
@@ -389,6 +387,7 @@ public class GameLogic : MonoBehaviour
                 if (_root.Menu.RockSongTable.GetItem(i).Id == _lastId)
                 {
                     var song = _root.Menu.RockSongTable.GetItem(i);
+                    _playingSong = song;
                     MediaPlayer.CurrentSongLength = song.Length;
                     StartCoroutine(CoPlayOneLocalSong(song, i));
                     SendEventClick("SELECTSONG_ON_CLICK_PLAY_LOCAL_SONG");
@@ -419,6 +418,7 @@ public class GameLogic : MonoBehaviour
     }
 
     private AudioClip _currentClip;
+    private SongItem _playingSong;
     private AudioClip _CurrentVisualClip;
     private bool _loadError;
 
@@ -624,6 +624,20 @@ public class GameLogic : MonoBehaviour
         _root.Endgame.Score6Visible = false;
         var s = (int) _root.Ingame.Score;
         var str = s.ToString();
+        // The song keeps its best score, saved with the rest of its table.
+        if (s > _playingSong.Score)
+        {
+            _playingSong.Score = s;
+            if (_playingSong.IsPreloadSong)
+            {
+                _root.Menu.SaveClassicScore();
+            }
+            else
+            {
+                _root.Menu.SaveRockScore();
+            }
+            _root.Menu.GetTotalScore();
+        }
         //Check socre
         if (s > 99999)
         {
@@ -694,10 +708,8 @@ public class GameLogic : MonoBehaviour
         _root.Endgame.NoteHit = Guitar.GetNumNotesHit();
         _root.Endgame.MaxNote = _root.Endgame.NoteHit + Guitar.GetNumNotesMissed();
         _root.Endgame.Streak = Guitar.GetMaximumStreak();
-        // Both operands come from the Guitar getters, so a zero-note song gives 0/0 and the
-        // percentage is not a finite number, and whether the division is integer or float depends
-        // on NoteHit's declared type.
-        _root.Endgame.Percent = Mathf.Floor(_root.Endgame.NoteHit/_root.Endgame.MaxNote*100f);
+        // NoteHit and MaxNote are floats, so this divides as floats; a song with no notes is 0%.
+        _root.Endgame.Percent = _root.Endgame.MaxNote > 0 ? Mathf.Floor(_root.Endgame.NoteHit/_root.Endgame.MaxNote*100f) : 0;
         _root.Endgame.MaxCombo = Guitar.GetMaxCombo();
         _root.Endgame.Miss = (int)Guitar.GetNumNotesMissed();
         _root.Endgame.Bad = _numBad;

@@ -21,6 +21,8 @@ public class MenuScreen : Context
         // The built-in songs are added at construction, so SongTable already holds its three
         // entries before any score is loaded into it.
         SetupPreloadSong();
+        LoadClassicScore();
+        GetTotalScore();
     }
 
     private readonly Root _root;
@@ -640,7 +642,7 @@ public class MenuScreen : Context
     /// <summary>
     /// Same format and rules as the classic scores, applied to RockSongTable by index.
     /// </summary>
-    private void LoadRockScore()
+    public void LoadRockScore()
     {
         string data = Data.LoadString("ScoreRock@");
 

@@ -59,7 +59,7 @@ public class SpawnLineIngame : MonoBehaviour
     }
     public void StartRender()
     {
-
+        _isRender = true;
     }
 
     public void EndRender()
