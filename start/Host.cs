@@ -23,9 +23,9 @@ public class Host
         Logic = new GameObject("GameLogic").AddComponent<GameLogic>();
         viewModel.Model = Logic;
         Logic.ViewModel = viewModel;
+        Logic.Song = new GameObject("Song").AddComponent<SongPlayer>();
         Logic.Guitar = new GameObject("Guitar").AddComponent<GuitarGameplay>();
         Logic.GenerateSong = new GameObject("GenerateSong").AddComponent<GenerateSongData>();
-        Logic.Song = new GameObject("Song").AddComponent<SongPlayer>();
         Logic.MediaPlayer = new GameObject("MediaPlayer").AddComponent<MediaPlayer>();
         Logic.Touch = new GameObject("Touch").AddComponent<TouchControl>();
         Logic.LocalSong = new GameObject("LocalSong").AddComponent<LocalSong>();
