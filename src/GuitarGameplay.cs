@@ -120,12 +120,16 @@ public class GuitarGameplay : MonoBehaviour
                 nearest = note;
             }
         }
-        if (nearest == null || Mathf.Abs(nearest.Time - now) > BadWindow)
+        if (nearest == null)
+        {
+            return;
+        }
+        var distance = Mathf.Abs(nearest.Time - now);
+        if (distance > BadWindow)
         {
             return;
         }
         Notes.Remove(nearest);
-        var distance = Mathf.Abs(nearest.Time - now);
         string rating;
         int points;
         if (distance <= PerfectWindow)

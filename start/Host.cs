@@ -114,8 +114,9 @@ public class Host
                     return;
                 case "set":
                     var path = words[1].Split('.');
-                    var property = Walk(path).GetType().GetProperty(path.Last());
-                    property.SetValue(Walk(path), Convert.ChangeType(words[2], property.PropertyType, CultureInfo.InvariantCulture));
+                    var owner = Walk(path);
+                    var property = owner.GetType().GetProperty(path.Last());
+                    property.SetValue(owner, Convert.ChangeType(words[2], property.PropertyType, CultureInfo.InvariantCulture));
                     break;
                 case "send":
                     _button.OnMessage = words[1];
