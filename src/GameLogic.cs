@@ -431,6 +431,14 @@ public class GameLogic : UIController
         // starts.
         yield return new WaitForEndOfFrame();
         yield return StartCoroutine(CoLoadLocalSong(song.Url));
+        if (_loadError)
+        {
+            _root.Menu.Loading = false;
+            _root.SelectSong.Visible = true;
+            AnimatorLight.gameObject.SetActive(true);
+            AudioBackground.Play();
+            yield break;
+        }
         Debug.Log("CoPlayOneLocalSong: " + song.Name);
         GenerateSong.PlayLocalSong(song.Name, song.Band, _genMode, _currentClip, _CurrentVisualClip);
         // The references are cleared once they are handed to the generator, so the next load
@@ -886,6 +894,13 @@ public class GameLogic : UIController
         
         var www = new WWW(urlFinal);
         yield return www;
+        // A moved or unreadable file gives no clip; the caller goes back to the song list.
+        _loadError = !string.IsNullOrEmpty(www.error);
+        if (_loadError)
+        {
+            Debug.Log("Load song error: " + www.error);
+            yield break;
+        }
         // Two separate clips are taken from the same download, one for playback and one for the
         // visual track. The loop below waits until both are ready before returning.
         _currentClip = www.GetAudioClip(false, true);

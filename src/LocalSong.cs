@@ -32,7 +32,8 @@ public class LocalSong : MonoBehaviour
                 Name = Path.GetFileNameWithoutExtension(file),
                 Band = string.Empty,
                 Url = file,
-                Length = www.GetAudioClip(false, false).length
+                // A file that cannot be read stays listed, with no length.
+                Length = www.error == null ? www.GetAudioClip(false, false).length : 0
             });
         }
         _root.Menu.TotalSong = files.Length;

@@ -93,6 +93,25 @@ public class LocalSongTests
     }
 
     [Fact]
+    public void ASongWhoseFileIsGoneOrUnreadableGoesBackToTheList()
+    {
+        var folder = Directory.CreateTempSubdirectory("guitar").FullName;
+        File.WriteAllText(Path.Combine(folder, "bad.wav"), "not a wave");
+        Game.Beats(Path.Combine(folder, "song.wav"), 1);
+        var game = new Game(folder);
+        Assert.Equal(new[] { 0f, 1f }, new[] { game.Root.Menu.RockSongTable.GetItem(0).Length, game.Root.Menu.RockSongTable.GetItem(1).Length });
+
+        File.Delete(Path.Combine(folder, "song.wav"));
+        foreach (var row in new[] { "1", "0" })
+        {
+            game.Run("Menu.Play", "Menu.RockSongTable." + row + ".Select", "SelectSong.Play", "wait 0.5");
+            Assert.Equal(new[] { true, false, false }, new[] { game.Root.SelectSong.Visible, game.Root.Ingame.Visible, game.Root.Menu.Loading });
+            Assert.True(game.Logic.AudioBackground.isPlaying);
+        }
+        Assert.DoesNotContain("Exception", game.Log);
+    }
+
+    [Fact]
     public void AnEmptyDataFolderHasNoLocalSongs()
     {
         var game = new Game();

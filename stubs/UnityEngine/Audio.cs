@@ -114,33 +114,32 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Loads a file:// address at once; error tells why it could not be read.</summary>
+    /// <summary>
+    /// Loads and decodes a file:// address at once; error tells why it could not be read, and
+    /// then there is no clip.
+    /// </summary>
     public class WWW
     {
-        private readonly string _path;
+        private readonly AudioClip _clip;
 
         public string error { get; private set; }
 
         public WWW(string url)
         {
-            _path = url.StartsWith("file://") ? url.Substring("file://".Length) : url;
-            if (!System.IO.File.Exists(_path))
+            var path = url.StartsWith("file://") ? url.Substring("file://".Length) : url;
+            try
             {
-                error = "Couldn't open file " + _path;
+                _clip = AudioClip.Decode(System.IO.Path.GetFileNameWithoutExtension(path), path);
+            }
+            catch (Exception e)
+            {
+                error = e.Message;
             }
         }
 
         public AudioClip GetAudioClip(bool threeD = true, bool stream = false)
         {
-            try
-            {
-                return AudioClip.Decode(System.IO.Path.GetFileNameWithoutExtension(_path), _path);
-            }
-            catch (Exception e)
-            {
-                error = e.Message;
-                return AudioClip.Create(_path, 0, 1, 0, false);
-            }
+            return _clip;
         }
     }
 }
