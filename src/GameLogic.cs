@@ -103,7 +103,7 @@ public class GameLogic : UIController
         }
         // Loading stays visible until this wait finishes, so the menu appears only after the
         // lights have started.
-        yield return StartCoroutine(CoLoadLocalSong());
+        yield return StartCoroutine(CoStartLights());
         _root.Menu.LoadingVisible = false;
         AudioBackground.Play();
     }
@@ -945,7 +945,7 @@ public class GameLogic : UIController
     #endregion
     
 
-    private IEnumerator CoLoadLocalSong()
+    private IEnumerator CoStartLights()
     {
         yield return new WaitForSeconds(3);
         AnimatorLight.SetTrigger("Play");
