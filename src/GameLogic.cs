@@ -564,7 +564,6 @@ public class GameLogic : UIController
         {
             _oldScore = score;
             var v = 0;
-            int r = Random.Range(0, 100);
             switch (textScore)
             {
                 case "perfect":
